@@ -236,9 +236,9 @@ namespace Dr.SybeLia
 
 
 
-                // Random.Next excludes the upper bound, so the result is MinReps up to MaxReps-1.
-                // Example: case 5 yields 9 or 10, never 11.
-                int ResultRep = rnd.Next(MinReps, MaxReps);
+                // Random.Next excludes its upper bound, so MaxReps + 1 makes the pick MinReps up to
+                // MaxReps. Example: case 5 yields 9, 10 or 11.
+                int ResultRep = rnd.Next(MinReps, MaxReps + 1);
                 var res = new Recommendation() { NbReps = ResultRep };
                 // Percentage of the 1RM, the inverse of Compute1RM. Example: 10 reps gives 102.78
                 // - 27.8 = 74.98 %.

@@ -75,7 +75,7 @@ namespace Dr.SybeLia
             urlData.Add (new KeyValuePair<string, string> ("Email", DataHolder.Instance.email));
             var formBody = new FormUrlEncodedContent(urlData);
 
-            var response = await client.PostAsync("http://203.0.113.10/app/mmLog.php", formBody);
+            var response = await client.PostAsync(Environment.GetEnvironmentVariable("MMLOG_URL") ?? "http://203.0.113.10/app/mmLog.php", formBody);
             string res = await response.Content.ReadAsStringAsync();
 
             return res;

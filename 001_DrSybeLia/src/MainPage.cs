@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Xamarin.Forms;
 
 namespace Dr.SybeLia
@@ -79,12 +80,12 @@ namespace Dr.SybeLia
             // same unit they were entered in.
             DataHolder.Instance.WeightUnity = this._currentUnity;
 
-            // Dots are turned into commas and spaces removed before parsing, so the result depends
-            // on the device culture treating a comma as the decimal separator; text that still
-            // fails to parse throws here.
-            DataHolder.Instance.Weight3 = new MultiUnityWeight(Convert.ToDecimal(eWeight3.Text.Replace(".", ",").Replace(" ", string.Empty)), this._currentUnity);            
-            DataHolder.Instance.Weight2 = new MultiUnityWeight(Convert.ToDecimal(eWeight2.Text.Replace(".", ",").Replace(" ", string.Empty)), this._currentUnity);            
-            DataHolder.Instance.Weight1 = new MultiUnityWeight(Convert.ToDecimal(eWeight1.Text.Replace(".", ",").Replace(" ", string.Empty)), this._currentUnity);
+            // Commas are turned into dots and spaces removed, then parsed with the invariant culture,
+            // so "80.5" and "80,5" both give 80.5 on any device; text that still fails to parse
+            // throws here.
+            DataHolder.Instance.Weight3 = new MultiUnityWeight(Convert.ToDecimal(eWeight3.Text.Replace(",", ".").Replace(" ", string.Empty), CultureInfo.InvariantCulture), this._currentUnity);            
+            DataHolder.Instance.Weight2 = new MultiUnityWeight(Convert.ToDecimal(eWeight2.Text.Replace(",", ".").Replace(" ", string.Empty), CultureInfo.InvariantCulture), this._currentUnity);            
+            DataHolder.Instance.Weight1 = new MultiUnityWeight(Convert.ToDecimal(eWeight1.Text.Replace(",", ".").Replace(" ", string.Empty), CultureInfo.InvariantCulture), this._currentUnity);
 
             Page nextPage = new WaitPage();
             Navigation.PushAsync(nextPage);

@@ -112,14 +112,15 @@ namespace Dr.SybeLia
 
             plotView.Model = plotModel1;
 
+            Recommendation recommendation = DataHolder.Instance.Recommandation;
             string WeightDisplay;
             if (DataHolder.Instance.WeightUnity == WeightUnities.Kg)
             {
-                WeightDisplay = string.Format("{0:0.00} kg", DataHolder.Instance.Recommandation.Weight.Kg);
+                WeightDisplay = string.Format("{0:0.00} kg", recommendation.Weight.Kg);
             }
             else
             {
-                WeightDisplay = string.Format("{0:0.00} lbs", DataHolder.Instance.Recommandation.Weight.Lb);
+                WeightDisplay = string.Format("{0:0.00} lbs", recommendation.Weight.Lb);
             }           
 
             // The bands are checked from highest to lowest, so each later test only sees values
@@ -132,7 +133,7 @@ namespace Dr.SybeLia
                 lblResult21.Text = "and you seem to recover well";
                 lblResult22.Text = "Great!";
                 lblResult3.Text = "Dr. Max recommends you:";
-                lblResult4.Text = string.Format("- Do {0} for {1} reps", WeightDisplay, DataHolder.Instance.Recommandation.NbReps);
+                lblResult4.Text = string.Format("- Do {0} for {1} reps", WeightDisplay, recommendation.NbReps);
                 lblResult5.Text = "- Push hard and do 1 more set than last workout";
                 slResult.BackgroundColor = Color.FromHex("00CC00");
 
@@ -152,7 +153,7 @@ namespace Dr.SybeLia
                 lblResult21.Text = "and you seem to recover just fine";
                 lblResult22.Text = "Good!";
                 lblResult3.Text = "Dr. Max recommends you:";
-                lblResult4.Text = string.Format("- Do {0} for {1} reps", WeightDisplay, DataHolder.Instance.Recommandation.NbReps);
+                lblResult4.Text = string.Format("- Do {0} for {1} reps", WeightDisplay, recommendation.NbReps);
                 lblResult5.Text = "- Do as many sets as last workout";
                 slResult.BackgroundColor = Color.FromHex("005100");
 
@@ -172,7 +173,7 @@ namespace Dr.SybeLia
                 lblResult21.Text = string.Empty;
                 lblResult22.Text = string.Empty;
                 lblResult3.Text = "Dr. Max recommends you:";
-                lblResult4.Text = string.Format("- Do {0} for {1} reps", WeightDisplay, DataHolder.Instance.Recommandation.NbReps);
+                lblResult4.Text = string.Format("- Do {0} for {1} reps", WeightDisplay, recommendation.NbReps);
                 lblResult5.Text = "- Do 1 less set than last workout to deload";
                 slResult.BackgroundColor = Color.FromHex("FFC107");
 
@@ -192,7 +193,7 @@ namespace Dr.SybeLia
                 lblResult21.Text = string.Empty;
                 lblResult22.Text = string.Empty;
                 lblResult3.Text = "Dr. Max recommends you:";
-                lblResult4.Text = string.Format("- Do {0} for {1} reps", WeightDisplay, DataHolder.Instance.Recommandation.NbReps);
+                lblResult4.Text = string.Format("- Do {0} for {1} reps", WeightDisplay, recommendation.NbReps);
                 lblResult5.Text = "- Do half the sets you normally would to deload";
                 slResult.BackgroundColor = Color.Red;
 
@@ -216,9 +217,7 @@ namespace Dr.SybeLia
 
             if (s.EndsWith("00"))
             {
-                // The cast truncates rather than rounds, so 4.999 formats as "5.00" but returns
-                // "4".
-                return ((int)myNumber).ToString();
+                return ((int)Math.Round(myNumber)).ToString();
             }
             else
             {
