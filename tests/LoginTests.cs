@@ -6,7 +6,6 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using Dr.SybeLia;
-using Newtonsoft.Json.Linq;
 using Phone;
 using Xunit;
 
@@ -56,10 +55,7 @@ public class LoginTests : IDisposable
         Assert.True(DataHolder.Instance.eMailStored);
         Assert.True(Logged(address));
         Assert.IsType<MainPage>(Screen.Current);
-        var clock = Stopwatch.StartNew();
-        while (!File.ReadAllText(User.DataFile).Contains(address) && clock.ElapsedMilliseconds < 5000)
-            Thread.Sleep(50);
-        Assert.True((bool)JObject.Parse(File.ReadAllText(User.DataFile))["eMailStored"]);
+        Assert.NotNull(User.Stored("eMailStored", true));
     }
 
     [Fact]

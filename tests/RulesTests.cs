@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Threading.Tasks;
 using Dr.SybeLia;
@@ -58,7 +57,7 @@ public class RulesTests
         Data.WeightUnity = WeightUnities.Kg;
 
         await Data.Save();
-        DataHolder read = JsonConvert.DeserializeObject<DataHolder>(File.ReadAllText(User.DataFile));
+        DataHolder read = JsonConvert.DeserializeObject<DataHolder>(User.Stored("email", "saved@example.com"));
 
         Assert.Equal(("saved@example.com", WeightUnities.Kg, 110.5m, WeightUnities.Kg, 7, 9),
             (read.email, read.WeightUnity, read.Weight1.Entered, read.Weight1.Unity, read.Reps1, read.Reps2));

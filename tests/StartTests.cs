@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Dr.SybeLia;
-using Newtonsoft.Json.Linq;
 using Phone;
 using Plugin.Connectivity;
 using Xunit;
@@ -41,7 +40,7 @@ public class StartTests
 
         User.Does("tap", "button: Try it");
 
-        Assert.True((bool)JObject.Parse(File.ReadAllText(User.DataFile))["TutorialDone"]);
+        Assert.NotNull(User.Stored("TutorialDone", true));
         Assert.IsType(emailStored ? typeof(MainPage) : LoginWhenConnected, Screen.Current);
     }
 
@@ -53,7 +52,7 @@ public class StartTests
         File.Delete(User.DataFile);
 
         Screen.Do("sleep");
-        Assert.Equal(7, (int)JObject.Parse(File.ReadAllText(User.DataFile))["Reps1"]);
+        Assert.NotNull(User.Stored("Reps1", 7));
 
         DataHolder.Instance.TutorialDone = false;
         Screen.Do("resume");

@@ -6,6 +6,8 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using Dr.SybeLia;
 using Dr.SybeLia.Droid;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Phone;
 using Xunit;
 
@@ -45,6 +47,27 @@ static class User
         Match number = Regex.Match(Sees(), @"(\d+)\. " + Regex.Escape(shown));
         Assert.True(number.Success, shown + " is not on the screen:\n" + Sees());
         Screen.Do(verb + " " + number.Groups[1].Value + " " + text);
+    }
+
+    /// <summary>
+    /// The text of DrMaxData.dat once it holds that value under that name, or null if it does not
+    /// within 5 seconds: the app saves in tasks that nothing awaits.
+    /// </summary>
+    public static string Stored(string name, JToken value)
+    {
+        for (var clock = Stopwatch.StartNew(); clock.ElapsedMilliseconds < 5000; Thread.Sleep(20))
+        {
+            try
+            {
+                string json = File.ReadAllText(DataFile);
+                if (JToken.DeepEquals(JObject.Parse(json)[name], value))
+                    return json;
+            }
+            catch (Exception error) when (error is IOException || error is JsonException)
+            {
+            }
+        }
+        return null;
     }
 
     public static void WaitFor<T>()

@@ -76,6 +76,7 @@ public class WorkoutTests
     [InlineData(100.05, "changed 0.05%", "Uh oh, your progress has stalled", "#FFFF0000", "#FF000000")]
     public void EachProgressBandHasItsMessageAndColours(double lastKg, string progress, string message, string background, string text)
     {
+        User.Launch(tutorialDone: true, emailStored: true);
         Data.WeightUnity = WeightUnities.Kg;
         Data.Weight2 = new MultiUnityWeight(100, WeightUnities.Kg);
         Data.Weight1 = new MultiUnityWeight((decimal)lastKg, WeightUnities.Kg);

@@ -57,22 +57,30 @@ namespace PCLStorage
         {
             Directory.CreateDirectory(_path);
             string path = Path.Combine(_path, desiredName);
-            File.WriteAllText(path, string.Empty);
+            lock (LocalFile.Turn)
+                File.WriteAllText(path, string.Empty);
             return Task.FromResult<IFile>(new LocalFile(path));
         }
     }
 
     class LocalFile : IFile
     {
+        /// <summary>The reads and writes of this process take turns, so none meets another half done.</summary>
+        internal static readonly object Turn = new object();
         readonly string _path;
 
         public LocalFile(string path) { _path = path; }
 
-        public Task<string> ReadAllTextAsync() => Task.FromResult(File.ReadAllText(_path));
+        public Task<string> ReadAllTextAsync()
+        {
+            lock (Turn)
+                return Task.FromResult(File.ReadAllText(_path));
+        }
 
         public Task WriteAllTextAsync(string contents)
         {
-            File.WriteAllText(_path, contents);
+            lock (Turn)
+                File.WriteAllText(_path, contents);
             return Task.CompletedTask;
         }
     }
