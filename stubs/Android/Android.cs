@@ -15,7 +15,7 @@ namespace Android.OS
 
 namespace Android.Content.PM
 {
-    public enum ScreenOrientation { Unspecified, Landscape, Portrait }
+    public enum ScreenOrientation { Portrait }
 }
 
 namespace Android.Content.Res
