@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using Dr.SybeLia;
 using Phone;
 using Xunit;
@@ -45,17 +46,37 @@ public class LoginTests : IDisposable
 
     static bool Logged(string address) => File.Exists(Log) && File.ReadAllLines(Log).Contains(address);
 
-    [Fact]
-    public void ValidAddressIsLoggedStoredAndOpensMainPage()
+    /// <summary>Taps OK and waits for the main page; fails, rather than hangs, if the app hangs on it.</summary>
+    static void TapOkAndWaitForMainPage()
     {
-        string address = $"user{Guid.NewGuid():N}@example.com";
+        Assert.True(Task.Run(() => User.Does("tap", "button: OK")).Wait(10000), "the app hangs on OK");
+        User.WaitFor<MainPage>();
+    }
+
+    [Theory]
+    [InlineData("example.com")]
+    [InlineData("example.info")]
+    public void ValidAddressIsLoggedStoredAndOpensMainPage(string domain)
+    {
+        string address = $"user{Guid.NewGuid():N}@{domain}";
         User.Does("type", "entry: (Email)", address);
-        User.Does("tap", "button: OK");
+        TapOkAndWaitForMainPage();
 
         Assert.True(DataHolder.Instance.eMailStored);
         Assert.True(Logged(address));
         Assert.IsType<MainPage>(Screen.Current);
         Assert.NotNull(User.Stored("eMailStored", true));
+    }
+
+    [Fact]
+    public void UnreachableServerStoresNothingAndStillOpensMainPage()
+    {
+        _server.Kill();
+        _server.WaitForExit();
+        User.Does("type", "entry: (Email)", "offline@example.com");
+        TapOkAndWaitForMainPage();
+
+        Assert.Contains("\"eMailStored\":false", User.Stored("email", "offline@example.com"));
     }
 
     [Fact]

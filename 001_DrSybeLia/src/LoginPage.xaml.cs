@@ -18,14 +18,19 @@ namespace Dr.SybeLia
             if (!string.IsNullOrEmpty(DataHolder.Instance.email) && IsValidEmail(DataHolder.Instance.email))
                 this.Navigation.PushAsync(new MainPage());
 		}
-	    public void btnOkClicked(object sender, EventArgs e)
+	    public async void btnOkClicked(object sender, EventArgs e)
 	    {
             if (IsValidEmail(DataHolder.Instance.email))
             {
-                var task = MakePostRequest();
-                string response = task.Result;
+                string response = null;
+                try
+                {
+                    response = await MakePostRequest();
+                }
+                catch (HttpRequestException) { }
+                catch (TaskCanceledException) { }
                 // Only an exact "OK" body counts as accepted; any other text, including "OK" with
-                // surrounding whitespace, records false.
+                // surrounding whitespace, or no answer at all, records false.
                 if (response == "OK")
                 {
                     DataHolder.Instance.eMailStored = true;
@@ -58,7 +63,7 @@ namespace Dr.SybeLia
         bool IsValidEmail(string email)
         {
             bool ret = false;
-            Match match = Regex.Match(email, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,3})+)$");
+            Match match = Regex.Match(email, @"^([\w\.\-]+)@([\w\-]+)((\.(\w){2,})+)$");
 
             if (match.Success)
                 ret = true;
@@ -68,17 +73,18 @@ namespace Dr.SybeLia
         public static async Task<string> MakePostRequest()
         {
 
-            var client = new HttpClient();
-
             var urlData = new List<KeyValuePair<string, string>> ();
             urlData.Add (new KeyValuePair<string, string> ("EP", "Mail"));            
             urlData.Add (new KeyValuePair<string, string> ("Email", DataHolder.Instance.email));
             var formBody = new FormUrlEncodedContent(urlData);
 
-            var response = await client.PostAsync(Environment.GetEnvironmentVariable("MMLOG_URL") ?? "http://203.0.113.10/app/mmLog.php", formBody);
-            string res = await response.Content.ReadAsStringAsync();
+            using (var client = new HttpClient())
+            using (var response = await client.PostAsync(Environment.GetEnvironmentVariable("MMLOG_URL") ?? "http://203.0.113.10/app/mmLog.php", formBody))
+            {
+                string res = await response.Content.ReadAsStringAsync();
 
-            return res;
+                return res;
+            }
         }
 	}
 }

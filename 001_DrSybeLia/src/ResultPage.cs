@@ -227,12 +227,14 @@ namespace Dr.SybeLia
 
         #region Events managment
         /// <summary>
-        /// Pushes a fresh input page on top of this one instead of popping back, so each restart
-        /// adds to the navigation stack.
+        /// Pushes a fresh input page on top of this one; the pages below this one are removed
+        /// first, so restarting does not grow the navigation stack.
         /// </summary>
         public void OnBtnRestartClicked(object sender, EventArgs e)
         {
             Page nextPage = new MainPage();
+            foreach (Page page in Navigation.NavigationStack.Where(page => page != this).ToList())
+                Navigation.RemovePage(page);
             Navigation.PushAsync(nextPage);
         }
 

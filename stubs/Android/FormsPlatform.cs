@@ -42,11 +42,11 @@ namespace Xamarin.Forms
         /// <summary>Runs the action at once, one at a time with what the screen does.</summary>
         public void BeginInvokeOnMainThread(Action action)
         {
-            lock (Phone.Screen.Gate)
+            Phone.Screen.OnMainThread(() =>
             {
                 action();
                 Phone.Screen.ShowIfPageChanged();
-            }
+            });
         }
 
         public Assembly[] GetAssemblies() => AppDomain.CurrentDomain.GetAssemblies();

@@ -39,12 +39,41 @@ namespace Phone
         public static void Launch(Assembly app)
         {
             Type main = app.GetTypes().First(type => type.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            lock (Gate)
+            OnMainThread(() =>
             {
                 ((Activity)Activator.CreateInstance(main)).PerformCreate(null);
                 Application.Current.SendStart();
                 Show();
+            });
+        }
+
+        /// <summary>
+        /// Runs what the phone's main thread does: one at a time with the screen, and what it awaits
+        /// comes back to it afterwards, as to a looper.
+        /// </summary>
+        public static void OnMainThread(Action action)
+        {
+            lock (Gate)
+            {
+                SynchronizationContext outer = SynchronizationContext.Current;
+                SynchronizationContext.SetSynchronizationContext(MainThread.Looper);
+                try
+                {
+                    action();
+                }
+                finally
+                {
+                    SynchronizationContext.SetSynchronizationContext(outer);
+                }
             }
+        }
+
+        class MainThread : SynchronizationContext
+        {
+            public static readonly MainThread Looper = new MainThread();
+
+            public override void Post(SendOrPostCallback callback, object state) =>
+                ThreadPool.QueueUserWorkItem(_ => Device.BeginInvokeOnMainThread(() => callback(state)));
         }
 
         /// <summary>The page the user sees: inside a navigation page its current page, inside a carousel its current child.</summary>
@@ -125,7 +154,7 @@ namespace Phone
         public static void Do(string command)
         {
             string[] words = command.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
-            lock (Gate)
+            OnMainThread(() =>
             {
                 _busy = true;
                 try
@@ -157,7 +186,7 @@ namespace Phone
                     _busy = false;
                 }
                 Show();
-            }
+            });
         }
 
         static Element Numbered(string[] words) => _numbered[int.Parse(words[1]) - 1];
