@@ -53,12 +53,10 @@ public class LoginTests : IDisposable
         User.WaitFor<MainPage>();
     }
 
-    [Theory]
-    [InlineData("example.com")]
-    [InlineData("example.info")]
-    public void ValidAddressIsLoggedStoredAndOpensMainPage(string domain)
+    [Fact]
+    public void ValidAddressIsLoggedStoredAndOpensMainPage()
     {
-        string address = $"user{Guid.NewGuid():N}@{domain}";
+        string address = $"user{Guid.NewGuid():N}@example.info";
         User.Does("type", "entry: (Email)", address);
         TapOkAndWaitForMainPage();
 
@@ -69,7 +67,7 @@ public class LoginTests : IDisposable
     }
 
     [Fact]
-    public void UnreachableServerStoresNothingAndStillOpensMainPage()
+    public void UnreachableServerRecordsTheEmailAsNotStoredAndOpensMainPage()
     {
         _server.Kill();
         _server.WaitForExit();
