@@ -12,32 +12,32 @@ namespace Dr.SybeLia
 
             imgPage1.Source = ImageSource.FromResource("Dr.SybeLia.tuto_img1.png");
 
-            HtmlWebViewSource htmlSourcePage4 = new HtmlWebViewSource();
+            HtmlWebViewSource htmlSourcePage3 = new HtmlWebViewSource();
             // Each page needs the platform base URL so relative links in its HTML resolve. Both
             // services must be registered per platform, or Get returns null and the call throws.
+            htmlSourcePage3.BaseUrl = DependencyService.Get<IBaseUrl>().Get();
+            htmlSourcePage3.Html = DependencyService.Get<ILoadHtml>().LoadHtml("tuto_weight.html");
+            wvPage3.Source = htmlSourcePage3;
+
+            HtmlWebViewSource htmlSourcePage4 = new HtmlWebViewSource();
             htmlSourcePage4.BaseUrl = DependencyService.Get<IBaseUrl>().Get();
-            htmlSourcePage4.Html = DependencyService.Get<ILoadHtml>().LoadHtml("tuto_weight.html");
-            wvPage3.Source = htmlSourcePage4;
+            htmlSourcePage4.Html = DependencyService.Get<ILoadHtml>().LoadHtml("tuto_reps.html");
+            wvPage4.Source = htmlSourcePage4;
 
             HtmlWebViewSource htmlSourcePage5 = new HtmlWebViewSource();
             htmlSourcePage5.BaseUrl = DependencyService.Get<IBaseUrl>().Get();
-            htmlSourcePage5.Html = DependencyService.Get<ILoadHtml>().LoadHtml("tuto_reps.html");
-            wvPage4.Source = htmlSourcePage5;
+            htmlSourcePage5.Html = DependencyService.Get<ILoadHtml>().LoadHtml("tuto_3times.html");
+            wvPage5.Source = htmlSourcePage5;
 
             HtmlWebViewSource htmlSourcePage6 = new HtmlWebViewSource();
             htmlSourcePage6.BaseUrl = DependencyService.Get<IBaseUrl>().Get();
-            htmlSourcePage6.Html = DependencyService.Get<ILoadHtml>().LoadHtml("tuto_3times.html");
-            wvPage5.Source = htmlSourcePage6;
+            htmlSourcePage6.Html = DependencyService.Get<ILoadHtml>().LoadHtml("tuto_chart.html");
+            wvPage6.Source = htmlSourcePage6;
 
             HtmlWebViewSource htmlSourcePage7 = new HtmlWebViewSource();
             htmlSourcePage7.BaseUrl = DependencyService.Get<IBaseUrl>().Get();
-            htmlSourcePage7.Html = DependencyService.Get<ILoadHtml>().LoadHtml("tuto_chart.html");
-            wvPage6.Source = htmlSourcePage7;
-
-            HtmlWebViewSource htmlSourcePage8 = new HtmlWebViewSource();
-            htmlSourcePage8.BaseUrl = DependencyService.Get<IBaseUrl>().Get();
-            htmlSourcePage8.Html = DependencyService.Get<ILoadHtml>().LoadHtml("tuto_reco.html");
-            wvPage7.Source = htmlSourcePage8;
+            htmlSourcePage7.Html = DependencyService.Get<ILoadHtml>().LoadHtml("tuto_reco.html");
+            wvPage7.Source = htmlSourcePage7;
         }
 
         // Define a method to execute when the button is clicked
@@ -47,7 +47,6 @@ namespace Dr.SybeLia
             // otherwise parsing or indexing fails. Calling this on the first page indexes -1 and
             // throws.
             int currentPage = Convert.ToInt32(CurrentPage.Title.Replace("Page", string.Empty));
-            var c = base.SelectedItem;
             Device.BeginInvokeOnMainThread(() =>
             {
                 CurrentPage = base.Children[currentPage - 1];
@@ -57,7 +56,6 @@ namespace Dr.SybeLia
         {
             // Calling this on the last page indexes past Children and throws.
             int currentPage = Convert.ToInt32(CurrentPage.Title.Replace("Page", string.Empty));
-            var c = base.SelectedItem;
             Device.BeginInvokeOnMainThread(() =>
             {
                 CurrentPage = base.Children[currentPage + 1];
